@@ -1,0 +1,10 @@
+namespace EditorModule.MessageSystem;
+
+/// <summary>
+/// None marks errors without a category.
+/// </summary>
+public enum ErrorCategory
+{
+    None,
+    ST
+}

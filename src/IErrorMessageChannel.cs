@@ -1,0 +1,9 @@
+namespace EditorModule.MessageSystem;
+
+public interface IErrorMessageChannel
+{
+    /// <summary>
+    /// Error side of a reply channel, shared by all typed channels.
+    /// </summary>
+    ValueTask Send(ErrorResult error);
+}
