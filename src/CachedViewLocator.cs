@@ -15,11 +15,20 @@ using System.Linq;
 
 namespace EditorModule.MessageSystem
 {
+    /// <summary>
+    /// Given a view model, returns the corresponding view if possible.
+    /// </summary>
     public class CachedViewLocator : IDataTemplate
     {
+        /// <summary>
+        /// Maps a view model's full type name to a view type name; a null result means no view
+        /// exists for it.
+        /// </summary>
         private readonly Func<string, string> _matchDataContextToView;
         /// <summary>
         /// Keyed by the tab object itself; Build only ever adds TabDocument entries.
+        /// Only views built for a TabDocument are stored, keyed by the tab, so each open tab reuses
+        /// its own view.
         /// </summary>
         private readonly Dictionary<object, Control?> _cachedViews;
 
@@ -29,6 +38,10 @@ namespace EditorModule.MessageSystem
             _cachedViews = new Dictionary<object, Control?>();
         }
 
+        /// <summary>
+        /// A cached view is returned first; otherwise the view type is looked up in the data's own
+        /// assembly and created.
+        /// </summary>
         public Control? Build(object? data)
         {
             // The cache is checked first, so the same tab gets the same control back. On a miss, a
@@ -46,6 +59,9 @@ namespace EditorModule.MessageSystem
                             viewName => data!.GetType().Assembly.GetType(viewName)
                                 .AsOption()
                                 .Match(
+                                    // Failures return a TextBlock naming the problem
+                                    // instead of throwing, so a missing view shows up in
+                                    // the UI.
                                     type => Activator
                                         .CreateInstance(type)
                                         .AsOption()
@@ -54,7 +70,12 @@ namespace EditorModule.MessageSystem
                                             .AsOption()
                                             .Tap(tab =>
                                             {
+                                                // The handler is subscribed before caching so the
+                                                // entry can be removed when the tab closes.
                                                 tab.Closed += OnTabClosed;
+                                                // Add throws on a duplicate key, but a tab already
+                                                // cached is returned by the lookup above and never
+                                                // reaches this line.
                                                 _cachedViews.Add(tab, control);
                                             }))
                                         .GetOrElse(() => new TextBlock { Text = "Create Instance Failed: " + viewName }),
@@ -66,6 +87,8 @@ namespace EditorModule.MessageSystem
         /// <summary>
         /// True only for ObservableObject instances whose full type name the mapping function turns
         /// into a non-null view name.
+        /// Only ObservableObject instances with a non-null full type name that the mapping function
+        /// resolves are accepted.
         /// </summary>
         public bool Match(object? data)
         {
@@ -80,6 +103,9 @@ namespace EditorModule.MessageSystem
                     () => false);
         }
 
+        /// <summary>
+        /// Unsubscribing and removing the entry lets a closed tab and its view be freed.
+        /// </summary>
         private void OnTabClosed(object? sender, EventArgs e)
         {
             (sender as TabDocument).AsOption().Tap(document =>

@@ -6,8 +6,14 @@ using System;
 
 namespace EditorModule.MessageSystem;
 
+/// <summary>
+/// Представляет расположение канала в компоненте.
+/// </summary>
 public readonly struct ChannelLocation : IEquatable<ChannelLocation>
 {
+    /// <summary>
+    /// Equality compares all three fields, with strings compared ordinally and so case-sensitively.
+    /// </summary>
     public string ComponentId { get; }
 
     public string ComponentName { get; }
@@ -33,6 +39,8 @@ public readonly struct ChannelLocation : IEquatable<ChannelLocation>
     /// </summary>
     public bool Equals(ChannelLocation other)
     {
+        // Ordinal comparison keeps equality in line with GetHashCode, which hashes the strings by
+        // their default ordinal hash.
         return String.Equals(ComponentId, other.ComponentId, StringComparison.Ordinal)
                && String.Equals(ComponentName, other.ComponentName, StringComparison.Ordinal)
                && ChannelId == other.ChannelId;
@@ -48,6 +56,7 @@ public readonly struct ChannelLocation : IEquatable<ChannelLocation>
     /// </summary>
     public override int GetHashCode()
     {
+        // Matches Equals, so the struct can be used as a dictionary key.
         return HashCode.Combine(ComponentId, ComponentName, ChannelId);
     }
 }

@@ -5,9 +5,13 @@ namespace EditorModule.MessageSystem;
 
 /// <summary>
 /// Базовый класс для всех команд
+/// Представляет сообщение приложению, запрашивающее выполнить некоторое действие.
 /// </summary>
 public abstract class Command
 {
+    /// <summary>
+    /// Инициализировать команду без результата.
+    /// </summary>
     protected Command()
     {
     }

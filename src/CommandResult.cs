@@ -5,12 +5,16 @@ namespace EditorModule.MessageSystem;
 
 /// <summary>
 /// Базовый класс для всех типов ответов
+/// Представляет результат выполнения команды.
 /// </summary>
 /// <remarks>
 /// Базовый тип не вызывается
 /// </remarks>
 public abstract class CommandResult
 {
+    /// <summary>
+    /// Инициализировать результат выполнения команды.
+    /// </summary>
     protected CommandResult()
     {
     }

@@ -10,6 +10,7 @@ namespace EditorModule.MessageSystem;
 
 /// <summary>
 /// Объект, элемент автодополнения
+/// Элемент завершения.
 /// </summary>
 public readonly struct CompletionItem
 {
@@ -33,12 +34,14 @@ public readonly struct CompletionItem
 
     /// <summary>
     /// Картинка
+    /// Filled in only by the obsolete constructor; the full constructor leaves it null.
     /// </summary>
     [Obsolete("Необходимо использовать ImageSource")]
     public Image? Image => _image;
 
     /// <summary>
     /// Путь к изображению
+    /// Every field except Image is optional; null means the value was not given.
     /// </summary>
     public string? ImageSource => _imageSource;
     
@@ -69,6 +72,7 @@ public readonly struct CompletionItem
 
     /// <summary>
     /// Предварительный выбор
+    /// Nullable so that "not given" differs from an explicit false.
     /// </summary>
     public bool? Preselect => _preselect;
 
@@ -85,6 +89,9 @@ public readonly struct CompletionItem
     /// <summary>
     /// Sets only the image, name and type; every other property, ImageSource included, stays null.
     /// </summary>
+    /// <param name="image">Изображение.</param>
+    /// <param name="name">Имя.</param>
+    /// <param name="type">Тип.</param>
     [Obsolete("Данный конструктор не использовать, в дальнейшем будет удален")]
     public CompletionItem(Image? image, string name, string type)
     {
@@ -104,6 +111,7 @@ public readonly struct CompletionItem
     /// <summary>
     /// Leaves the obsolete Image null, so items built here expose their picture only through
     /// ImageSource.
+    /// This constructor never sets Image, so new code must use ImageSource.
     /// </summary>
     public CompletionItem(string name, string type, string? imageSource, string? nameDetail, string? detail, string? documentation, bool? preselect, string? insertText, TextEdit? textEdit)
     {

@@ -4,8 +4,14 @@
  */
 namespace EditorModule.MessageSystem;
 
+/// <summary>
+/// Представляет результат выполнения команды, закончившейся ошибкой.
+/// </summary>
 public abstract class ErrorResult : CommandResult
 {
+    /// <summary>
+    /// Инициализировать результат содержащий ошибку.
+    /// </summary>
     protected ErrorResult()
     {
     }

@@ -9,11 +9,24 @@ using UniformResourceName;
 
 namespace EditorModule.MessageSystem;
 
+/// <summary>
+/// Представляет точку компоновки плагина расширения TouchRetoucher. 
+/// </summary>
 public abstract class ExtensionPluginCompositionRoot
 {
+    /// <summary>
+    /// The URN namespace identifier this extension plugin registers under.
+    /// </summary>
     public abstract Nid NamespaceIdentifier { get; }
 
+    /// <summary>
+    /// Provides the views for this plugin's view models.
+    /// </summary>
     public abstract IDataTemplate ViewLocator { get; }
 
+    /// <summary>
+    /// Получить перечисление <see cref="IDocumentFactoryV2"/>.
+    /// </summary>
+    /// <returns>Перечисление <see cref="IDocumentFactoryV2"/>.</returns>
     public abstract IEnumerable<IDocumentFactoryV2> GetDocumentFactory();
 }

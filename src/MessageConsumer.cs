@@ -24,10 +24,15 @@ public abstract class MessageConsumer : IMessageConsumer
     /// <summary>
     /// Each entry pairs a type test, curried on whether abstract registration types may match, with
     /// a delegate that casts the message to the handler's type.
+    /// Handlers are checked in registration order; the first whose type matches wins, so register
+    /// specific types before base types.
     /// </summary>
     private readonly List<(Func<bool, Func<Type, bool>>, Func<object, Task>)> _handlers = new();
 
-    private readonly Channel<object> _channel;
+    /// <summary>
+    /// Null means messages are handled inline on the caller's task instead of being queued.
+    /// </summary>
+    private readonly Channel<object>? _channel;
     private readonly Task _completed;
 
     /// <summary>
@@ -37,15 +42,34 @@ public abstract class MessageConsumer : IMessageConsumer
     protected MessageConsumer(Func<Exception, Task> handleError)
     {
         _handleError = handleError;
-        _channel = Channel.CreateUnbounded<object>(new UnboundedChannelOptions { SingleReader = true });
+        // A single reader means messages are handled one at a time, in the order they were sent.
+        var channel = Channel.CreateUnbounded<object>(new UnboundedChannelOptions { SingleReader = true });
+        _channel = channel;
         // Single reader, so a slow handler delays every later message.
+        // The reader loop ends only after Complete marks the writer as finished.
         _completed = Task.Run(async () =>
         {
-            await foreach (var o in _channel.Reader.ReadAllAsync())
+            await foreach (var o in channel.Reader.ReadAllAsync())
             {
                 await HandleMessage(o);
             }
         });
+    }
+
+    // ReSharper disable once IntroduceOptionalParameters.Global
+    private protected MessageConsumer(Func<Exception, Task> handleError, Channel<object>? channel = null)
+    {
+        _handleError = handleError;
+        _channel = channel;
+        _completed = channel is not null
+            ? Task.Run(async () =>
+            {
+                await foreach (var o in channel.Reader.ReadAllAsync())
+                {
+                    await HandleMessage(o);
+                }
+            })
+            : Task.CompletedTask;
     }
 
     public abstract Urn PluginUrn { get; }
@@ -55,6 +79,7 @@ public abstract class MessageConsumer : IMessageConsumer
     /// </summary>
     protected void RegisterCommandHandler<TCommand>(Func<TCommand, Task> handle) where TCommand : Command
     {
+        // The cast is safe because the predicate only matches TCommand or types derived from it.
         _handlers.Add((IsInheritedOf(typeof(TCommand)), o => handle((TCommand)o)));
     }
 
@@ -69,9 +94,16 @@ public abstract class MessageConsumer : IMessageConsumer
     /// <summary>
     /// Отправка сообщения по каналу
     /// </summary>
-    public Task SendMessage(object message)
+    public async Task SendMessage(object message)
     {
-        return _channel.Writer.WriteAsync(message).AsTask();
+        if (_channel is not null)
+        {
+            await _channel.Writer.WriteAsync(message);
+        }
+        else
+        {
+            await HandleMessage(message);
+        }
     }
 
     /// <summary>
@@ -87,12 +119,14 @@ public abstract class MessageConsumer : IMessageConsumer
 
     /// <summary>
     /// Окончание выполнения
+    /// TryComplete does not throw if the consumer was already completed; awaiting drains the
+    /// messages still queued.
     /// </summary>
     public async Task Complete()
     {
         // TryComplete still lets already queued messages be handled before the awaited loop ends;
         // later SendMessage calls return a faulted task.
-        _channel.Writer.TryComplete();
+        _channel?.Writer.TryComplete();
         await _completed;
     }
 
@@ -114,6 +148,8 @@ public abstract class MessageConsumer : IMessageConsumer
         var handler = _handlers.FirstOrDefault(item => item.Item1.Invoke(true).Invoke(commandType)).Item2;
         if (handler is null)
         {
+            // A command no handler accepts is reported as an error, while an unhandled event is
+            // silently ignored.
             await _handleError(new UnhandledCommandException(command, this));
             return;
         }
@@ -124,6 +160,8 @@ public abstract class MessageConsumer : IMessageConsumer
         }
         catch (Exception e)
         {
+            // Handler exceptions go to the error delegate, so one failing message does not stop
+            // the queue.
             await _handleError(e);
         }
     }
@@ -150,6 +188,7 @@ public abstract class MessageConsumer : IMessageConsumer
         // Example: with a handler registered for an abstract base B, a concrete C deriving from B
         // matches when includeAbstract is true but not when it is false; a handler registered for
         // C itself matches both ways.
+        // Matches the exact type or any subclass; interfaces are not matched.
         return includeAbstract => messageType => (includeAbstract || !type.IsAbstract) && (messageType == type || messageType.IsSubclassOf(type));
     }
 }

@@ -2,11 +2,19 @@
  * Raised when a reply goes to a closed queue; ReturnAddress and AutoClosedMessageChannel format
  * its message from the MessageQueueWasClosed resource.
  */
+using EditorModule.MessageSystem.Properties;
+
 namespace EditorModule.MessageSystem;
 
+/// <summary>
+/// Исключение что, попытались отправить в канал уже закрытую очередь сообщений
+/// </summary>
 public class MessageQueueClosedException : Exception
 {
-    public MessageQueueClosedException() : base(Properties.Resources.MessageQueueWasClosed)
+    /// <summary>
+    /// Without arguments, the message template is used as it stands, with no value filled in.
+    /// </summary>
+    public MessageQueueClosedException() : base(Resources.MessageQueueWasClosed)
     {
     }
 

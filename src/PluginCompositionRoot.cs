@@ -11,6 +11,7 @@ namespace EditorModule.MessageSystem;
 
 /// <summary>
 /// Создает обработчиков сообщения плагина
+/// Представляет точку компоновки плагина.
 /// </summary>
 public abstract class PluginCompositionRoot
 {
@@ -23,12 +24,15 @@ public abstract class PluginCompositionRoot
     /// <summary>
     /// Falls back to the obsolete ViewLocatorNew, so plugins that override only the old member
     /// still supply a locator.
+    /// Derived types override ViewLocator; the default falls back to this obsolete property, which
+    /// is null unless overridden.
     /// </summary>
     public virtual IDataTemplate? ViewLocator => ViewLocatorNew;
 
     /// <summary>
     /// Получение обработчиков сообщений
     /// </summary>
+    /// <returns>Перечисление <see cref="IMessageConsumer"/>.</returns>
     [Obsolete("см. GetMessageConsumersV2()")]
     public virtual IEnumerable<MessageConsumer> GetMessageConsumers()
     {
@@ -44,6 +48,7 @@ public abstract class PluginCompositionRoot
     /// <summary>
     /// Получение обработчиков документов
     /// </summary>
+    /// <returns>Перечисление <see cref="IDocumentFactory"/>.</returns>
     public virtual IEnumerable<IDocumentFactory> GetDocumentFactory()
     {
         yield break;

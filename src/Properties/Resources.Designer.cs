@@ -59,6 +59,15 @@ namespace EditorModule.MessageSystem.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Command &apos;{0}&apos; is not supported by &apos;{1}&apos;.
+        /// </summary>
+        internal static string CommandNotSupported {
+            get {
+                return ResourceManager.GetString("CommandNotSupported", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Result command result was received and command handling was skipped: {0}.
         /// </summary>
         internal static string CommandResultReceived {
@@ -82,6 +91,15 @@ namespace EditorModule.MessageSystem.Properties {
         internal static string CommandWasSuccessful {
             get {
                 return ResourceManager.GetString("CommandWasSuccessful", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Error result &apos;{0}&apos; is not supported.
+        /// </summary>
+        internal static string ErrorResultNotSupported {
+            get {
+                return ResourceManager.GetString("ErrorResultNotSupported", resourceCulture);
             }
         }
         
