@@ -13,11 +13,10 @@ public class UnhandledCommandException : Exception
     }
     
     /// <summary>
-    /// This overload passes only the command to the format string, so the source placeholder gets
-    /// no argument.
+    /// This overload has no source, so the source placeholder is left empty.
     /// </summary>
     public UnhandledCommandException(Command command, Exception innerException)
-        : base(string.Format(Resources.CommandNotSupported, command), innerException)
+        : base(string.Format(Resources.CommandNotSupported, command, null), innerException)
     {
     }
 }
