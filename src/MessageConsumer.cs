@@ -136,7 +136,7 @@ public abstract class MessageConsumer : IMessageConsumer
         {
             Command command => HandleCommand(command),
             Event ev => HandleEvent(ev),
-            _ => throw new NotSupportedException()
+            _ => _handleError(new NotSupportedException())
         };
     }
 
