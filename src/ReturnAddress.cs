@@ -181,11 +181,11 @@ public sealed class ReturnAddress : IReturnAddress
     }
 
     /// <inheritdoc/>
-    public IMessageChannel<TMessage> CreateChannel<TMessage>(Func<TMessage, Task> ok, Func<ErrorResult, Task> falure)
+    public IMessageChannel<TMessage> CreateChannel<TMessage>(Func<TMessage, Task> ok, Func<ErrorResult, Task> failure)
         where TMessage : CommandResult
     {
         var messageChannel = new MessageChannel<TMessage>(_channel.Writer);
-        this.RegisterMessageChannel(messageChannel, ok, falure);
+        this.RegisterMessageChannel(messageChannel, ok, failure);
         return messageChannel;
     }
 
@@ -200,9 +200,9 @@ public sealed class ReturnAddress : IReturnAddress
         // handler queues are closed.
         await _runner;
         var handlers = _handles.Select(item => item.Value).ToArray();
-        foreach (var writer in handlers)
+        foreach (var handler in handlers)
         {
-            writer.Dispose();
+            handler.Dispose();
         }
 
         // Returns only after every ok and failure callback still queued has run.

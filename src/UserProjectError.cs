@@ -5,11 +5,11 @@ public readonly struct UserProjectError
     /// <summary>
     /// Location is untyped and may be null when the error has no source position.
     /// </summary>
-    public UserProjectError(string header, string text, ErrorCode сode, object? location)
+    public UserProjectError(string header, string text, ErrorCode code, object? location)
     {
         Header = header;
         Text = text;
-        Code = сode;
+        Code = code;
         Location = location;
     }
 
