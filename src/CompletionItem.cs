@@ -95,7 +95,6 @@ public readonly struct CompletionItem
     [Obsolete("Данный конструктор не использовать, в дальнейшем будет удален")]
     public CompletionItem(Image? image, string name, string type)
     {
-        _image = null;
         _image = image;
         _name = name;
         _type = type;
